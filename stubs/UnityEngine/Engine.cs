@@ -74,9 +74,16 @@ namespace UnityEngine
 		internal static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
 		private static readonly List<string> levels = new List<string>();
 
+		/// <summary>
+		/// Read from the system's locale: Japanese when LANG starts with "ja", else English.
+		/// </summary>
 		public static SystemLanguage systemLanguage
 		{
-			get { return SystemLanguage.English; }
+			get
+			{
+				string lang = Environment.GetEnvironmentVariable( "LANG" ) ?? "";
+				return lang.StartsWith( "ja" ) ? SystemLanguage.Japanese : SystemLanguage.English;
+			}
 		}
 
 		public static string loadedLevelName { get; private set; }
