@@ -146,6 +146,7 @@ namespace Gopher
 			currentState = this.CurrentState;
 			if ( currentState != null )
 				currentState.OnEnter();
+			Log( "entered" );
 		}
 
 		/// <summary>

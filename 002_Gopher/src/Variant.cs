@@ -46,13 +46,13 @@ public struct Variant : System.IEquatable<Variant> {
 	public ushort ushort3;
 	[FieldOffset(6)]
 	public ushort ushort4;
-	[FieldOffset(0)]
+	[FieldOffset(8)]
 	public string @string;
-	[FieldOffset(0)]
+	[FieldOffset(8)]
 	public object @object;
 
 	public bool Equals(Variant obj) {
-		return @long.Equals(obj.@long);
+		return @long.Equals(obj.@long) && object.Equals(@object, obj.@object);
 	}
 
 	public override bool Equals(object obj) {
