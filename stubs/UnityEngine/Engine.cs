@@ -17,7 +17,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.unscaledTime += deltaTime;
-			MonoBehaviour[] live = GameObject.all.SelectMany( go => go.components ).OfType<MonoBehaviour>().ToArray();
+			MonoBehaviour[] live = GameObject.LiveBehaviours();
 			foreach ( MonoBehaviour behaviour in live )
 				if ( behaviour.Running )
 					behaviour.Begin();
@@ -25,8 +25,7 @@ namespace UnityEngine
 				if ( behaviour.Running )
 					behaviour.Send( "Update" );
 			foreach ( MonoBehaviour behaviour in live )
-				if ( behaviour )
-					behaviour.RunCoroutines();
+				behaviour.RunCoroutines();
 			foreach ( AsyncOperation op in Application.pending.ToArray() )
 				if ( op.allowSceneActivation )
 					Application.LoadLevel( op );
@@ -109,7 +108,7 @@ namespace UnityEngine
 			op.isDone = true;
 			if ( !levels.Contains( op.level ) )
 				levels.Add( op.level );
-			foreach ( MonoBehaviour behaviour in GameObject.all.SelectMany( go => go.components ).OfType<MonoBehaviour>().ToArray() )
+			foreach ( MonoBehaviour behaviour in GameObject.LiveBehaviours() )
 				behaviour.Send( "OnLevelWasLoaded", levels.IndexOf( op.level ) );
 		}
 	}

@@ -110,6 +110,14 @@ namespace UnityEngine
 			get { return activeSelf && ( transform.parent == null || transform.parent.gameObject.activeInHierarchy ); }
 		}
 
+		/// <summary>
+		/// The behaviours of the live objects.
+		/// </summary>
+		internal static MonoBehaviour[] LiveBehaviours()
+		{
+			return all.SelectMany( go => go.components ).OfType<MonoBehaviour>().ToArray();
+		}
+
 		public Component AddComponent( Type type )
 		{
 			var comp = (Component)Activator.CreateInstance( type );
