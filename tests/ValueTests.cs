@@ -47,7 +47,7 @@ public class ValueTests
 		Assert.True( text != new Variant { @string = "b" } );
 		Assert.Equal( text.GetHashCode(), new Variant { @string = new string( 'a', 1 ) }.GetHashCode() );
 
-		var values = new Dictionary<Variant, int>( new VariantComparer() ) { { text, 1 } };
+		var values = new Dictionary<Variant, int>( VariantComparer.Instance ) { { text, 1 } };
 		Assert.True( values.ContainsKey( new Variant { @string = "a" } ) );
 		Assert.False( values.ContainsKey( new Variant { @string = "b" } ) );
 	}

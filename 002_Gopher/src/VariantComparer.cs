@@ -9,10 +9,10 @@ namespace Gopher
 	public class VariantComparer : IEqualityComparer<Variant>
 	{
 		/// <summary>
-		/// A default Variant value.
+		/// The only instance.
 		/// </summary>
-		public static readonly Variant Instance
-			= default( Variant );
+		public static readonly VariantComparer Instance
+			= new VariantComparer();
 
 		/// <summary>
 		/// Uses Variant's own Equals. Any two Variants that compare equal must return equal hash
