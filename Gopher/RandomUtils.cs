@@ -13,9 +13,8 @@ namespace Gopher
 		{
 			// Random.value can return 1.0, so this first test makes a probability of 1 always
 			// succeed. A probability of 0 or below always fails.
-			bool result = 1.0f <= probability
+			return 1.0f <= probability
 				|| UnityEngine.Random.value < probability;
-			return result;
 		}
 		#endregion
 	}
